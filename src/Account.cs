@@ -19,8 +19,8 @@ public class Account : MonoBehaviour {
 	public float GripPerUpgrade, NitroPerUpgrade;
 	public int PricePerPower, PricePerTorque, PricePerGrip, PricePerNitro;
 
-	public Session currentSession;
-	public Ladder currentLadder;
+	public Session currentSession = new Session();
+	public Ladder currentLadder = new Ladder();
 	
 	public int Difficulty;
 	
@@ -66,8 +66,8 @@ public class Account : MonoBehaviour {
 			if (z == 0) { Cars[z].Unlocked = System.Convert.ToBoolean(PlayerPrefs.GetInt(Cars[z].Name + "Unlocked", 1)); }
 			else { Cars[z].Unlocked = System.Convert.ToBoolean(PlayerPrefs.GetInt(Cars[z].Name + "Unlocked", 0)); }
 		}
-		// Adds to Levels without clearing it, so calling Load twice leaves eight entries; Levels
-		// must already be a list here. Default for slot i is i, giving 0,1,2,3 on first launch.
+		// Adds to Levels without clearing it, so calling Load twice leaves eight entries.
+		// Default for slot i is i, giving 0,1,2,3 on first launch.
 		for(int i=0; i<4; i++) {
 			currentSession.Levels.Add( PlayerPrefs.GetInt("CurrentSessionLevel" + i, i) );
 		}
@@ -134,7 +134,7 @@ public class Account : MonoBehaviour {
 	[System.Serializable]
 	public class Session {
 		public int index = 0;
-		public List<int> Levels;
+		public List<int> Levels = new List<int>();
 		public int currentLevel = 0;
 		public int currentPlacement = 0;
 	}
