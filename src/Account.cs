@@ -106,15 +106,14 @@ public class Account : MonoBehaviour {
     }
 
 	public string ConvertMoney(int money) {
-		// Currency format follows the current culture, so the ".00" strip and the "$" strip only
-		// match cultures that use those symbols. Example: 1500 becomes "$1,500.00", then "$1,500".
-		string space = money.ToString("C");
+		// Formatted as en-US dollars. Example: 1500 becomes "$1,500.00", then "$1,500".
+		string space = money.ToString("C", new System.Globalization.CultureInfo("en-US"));
 		space = space.Replace(".00", string.Empty);
 		return space;
 	}
 
 	public string ConvertScore(int score) {
-		string space = score.ToString("C");
+		string space = score.ToString("C", new System.Globalization.CultureInfo("en-US"));
 		space = space.Replace(".00", string.Empty);
 		// Score reuses the money format without the symbol, e.g. 1500 becomes "1,500".
 		space = space.Replace("$", string.Empty);

@@ -119,12 +119,11 @@ public class InterfaceManager : MonoBehaviour
 
 	
 	/// <summary>
-	/// Escape calls OpenPause every frame it is held, and OpenPause toggles, so holding the key
-	/// flips the pause screen on and off.
+	/// Escape calls OpenPause once, the frame it goes down, and OpenPause toggles.
 	/// </summary>
 	void Update ()
 	{
-		if(Input.GetKey(KeyCode.Escape))
+		if(Input.GetKeyDown(KeyCode.Escape))
 			{
 				OpenPause ();
 			}
@@ -310,12 +309,11 @@ public class InterfaceManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// This needs a level after the current index. On the last level the index would go past the
-	/// end of Levels.
+	/// The level after the last is the first.
 	/// </summary>
 	public void NextLevel()
 	{
-		PlayerPrefs.SetString ("selectedLevel", LevelManager.instance.Levels [LevelManager.instance.index+1].LevelName);
+		PlayerPrefs.SetString ("selectedLevel", LevelManager.instance.Levels [(LevelManager.instance.index+1) % LevelManager.instance.Levels.Count].LevelName);
 		GameManager.instance.Retry ();
 		EndScreen.IsVisible = false;
 		ObjectiveList.IsVisible = false;

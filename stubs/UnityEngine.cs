@@ -167,11 +167,6 @@ namespace UnityEngine
 		static HashSet<KeyCode> held = new HashSet<KeyCode>();
 		internal static HashSet<KeyCode> down = new HashSet<KeyCode>();
 
-		public static bool GetKey(KeyCode key)
-		{
-			return held.Contains(key);
-		}
-
 		public static bool GetKeyDown(KeyCode key)
 		{
 			return down.Contains(key);
