@@ -118,6 +118,7 @@ public static class Program
 		{
 			Console.WriteLine("car: motorInput " + car.motorInput.ToString("0.##") + ", steerInput " + car.steerInput.ToString("0.##"));
 		}
+		Console.WriteLine("interstitials asked: " + AdmobAdLib.AdmobAd.Instance().interstitialsRequested);
 	}
 
 	static bool Visible(Transform transform)
