@@ -133,7 +133,6 @@ namespace UnityEngine
 
 	public struct Quaternion
 	{
-		public float x, y, z, w;
 	}
 
 	public class WaitForSeconds
