@@ -31,13 +31,8 @@ public static class Scenes
 	static Account MakeAccount()
 	{
 		Account account = new GameObject("Account").AddComponent<Account>();
-		account.Cars.Add(new Account.Car { Name = "Hatchback", Price = 0, Nitro = 1 });
-		account.Cars.Add(new Account.Car { Name = "Coupe", Price = 5000, Nitro = 1.5f });
-		account.PowerPerUpgrade = 10;
-		account.TorquePerUpgrade = 10;
-		account.GripPerUpgrade = 0.1f;
-		account.NitroPerUpgrade = 0.2f;
-		account.PricePerPower = account.PricePerTorque = account.PricePerGrip = account.PricePerNitro = 500;
+		account.Cars.Add(new Account.Car { Name = "Hatchback", Nitro = 1 });
+		account.Cars.Add(new Account.Car { Name = "Coupe", Nitro = 1.5f });
 		return account;
 	}
 

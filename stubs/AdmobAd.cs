@@ -1,11 +1,10 @@
 // Stand-in for the AdMob plug-in, the ad service, which cannot be had here: it shows no ad, and
-// keeps the unit id and how many interstitials were asked for.
+// counts the interstitials asked for.
 namespace AdmobAdLib
 {
 	public class AdmobAd
 	{
 		static AdmobAd instance;
-		public string unitId;
 		public int interstitialsRequested;
 
 		public static AdmobAd Instance()
@@ -19,7 +18,6 @@ namespace AdmobAdLib
 
 		public void Init(string unitId)
 		{
-			this.unitId = unitId;
 		}
 
 		public void LoadInterstitialAd()
