@@ -28,7 +28,7 @@ public class Account : MonoBehaviour {
 		
 		// When a GameManager is present the account is left unloaded here and instance stays
 		// unset.
-		if (FindObjectOfType(typeof(GameManager)) as GameManager != null) {
+		if (FindObjectOfType(typeof(GameManager)) != null) {
 		}
 		else {
 			startAccount();
