@@ -107,17 +107,17 @@ public class Account : MonoBehaviour {
 
 	public string ConvertMoney(int money) {
 		// Formatted as en-US dollars. Example: 1500 becomes "$1,500.00", then "$1,500".
-		string space = money.ToString("C", new System.Globalization.CultureInfo("en-US"));
-		space = space.Replace(".00", string.Empty);
-		return space;
+		string text = money.ToString("C", new System.Globalization.CultureInfo("en-US"));
+		text = text.Replace(".00", string.Empty);
+		return text;
 	}
 
 	public string ConvertScore(int score) {
-		string space = score.ToString("C", new System.Globalization.CultureInfo("en-US"));
-		space = space.Replace(".00", string.Empty);
+		string text = score.ToString("C", new System.Globalization.CultureInfo("en-US"));
+		text = text.Replace(".00", string.Empty);
 		// Score reuses the money format without the symbol, e.g. 1500 becomes "1,500".
-		space = space.Replace("$", string.Empty);
-		return space;
+		text = text.Replace("$", string.Empty);
+		return text;
 	}
 
 	[System.Serializable]
