@@ -362,8 +362,8 @@ public class InterfaceManager : MonoBehaviour
 				// per difficulty step and round 3, the target is 16 seconds.
 				int ladderRound = PlayerPrefs.GetInt("LadderRound",0);
 
-				float PointsToWin = LevelData.instance.TimeForFirstPlace + LevelData.instance.TimePerDifficulty * ladderRound;
-				TimedRunObjective.Text = "Complete with " + PointsToWin +" seconds or more left to defeat your opponent!"; 
+				float timeToWin = LevelData.instance.TimeForFirstPlace + LevelData.instance.TimePerDifficulty * ladderRound;
+				TimedRunObjective.Text = "Complete with " + timeToWin +" seconds or more left to defeat your opponent!"; 
 			}
 			else
 			{
